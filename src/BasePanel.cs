@@ -22,11 +22,13 @@ public class BasePanel : MonoBehaviour
 		}
 	}
 
-	public void ResetAnimation(Action callback) {
-
+	public virtual void ResetAnimation(Action callback) {
+		if (callback != null) {
+			callback();
+		}
 	}
 
-	public void PlayAnimation() {
+	public virtual void PlayAnimation() {
 
 	}
 

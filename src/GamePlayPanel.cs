@@ -81,12 +81,12 @@ public class GamePlayPanel : BasePanel
 		return t;
 	}
 
-	public void ResetAnimation(Action callback) {
+	public override void ResetAnimation(Action callback) {
 		LeanTween.moveY (HintButton.GetComponent<RectTransform>(), -150f, .1f);
 		LeanTween.moveY (AskButton.GetComponent<RectTransform>(), -150f, .1f).setOnComplete (callback);
 	}
 
-	public void PlayAnimation() {
+	public override void PlayAnimation() {
 		LeanTween.moveY (HintButton.GetComponent<RectTransform>(), 10f, .5f).setEase (LeanTweenType.easeOutBack);
 		LeanTween.moveY (AskButton.GetComponent<RectTransform>(), 10f, .5f).setDelay (.1f).setEase (LeanTweenType.easeOutBack);
 	}

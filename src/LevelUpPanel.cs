@@ -32,7 +32,7 @@ public class LevelUpPanel : BasePanel
     public int fbCurrentType = 0;   // 0: connect, 1: invite, 2: share, 3: inform
 
     // Reset panel with animation
-    public void ResetAnimation(Action callback)
+    public override void ResetAnimation(Action callback)
     {
         LeanTween.scale(LevelUpText.GetComponent<RectTransform>(), Vector3.zero, 0.1f);
         LeanTween.scale(HintEarnedText.GetComponent<RectTransform>(), Vector3.zero, 0.1f);
@@ -42,7 +42,7 @@ public class LevelUpPanel : BasePanel
     }
 
 	// Play panel animation
-    public void PlayAnimation()
+    public override void PlayAnimation()
     {
         LeanTween.scale(LevelUpText.GetComponent<RectTransform>(), Vector3.one, 0.3f);
         LeanTween.scale(HintEarnedText.GetComponent<RectTransform>(), Vector3.one, 0.3f).setDelay(0.2f);

@@ -30,7 +30,7 @@ public class MainMenuPanel : BasePanel
     public Text HintCount;
 
 	// Reset panel with animation
-    public void ResetAnimation(Action callback)
+    public override void ResetAnimation(Action callback)
     {
         LeanTween.scale(PlayButton.GetComponent<RectTransform>(), new Vector3(0, 0, 1), 0.1f);
         LeanTween.scale(ConnectFbButton.GetComponent<RectTransform>(), new Vector3(0, 0, 1), 0.1f);
@@ -39,7 +39,7 @@ public class MainMenuPanel : BasePanel
     }
 
 	// Play panel animation
-    public void PlayAnimation()
+    public override void PlayAnimation()
     {
         LeanTween.scale(PlayButton.GetComponent<RectTransform>(), new Vector3(1, 1, 1), 0.5f).setFrom(new Vector3(1.1f, 1.1f, 1)).setEase(LeanTweenType.easeOutBack);
         LeanTween.scale(ConnectFbButton.GetComponent<RectTransform>(), new Vector3(1, 1, 1), 0.5f).setFrom(new Vector3(1.1f, 1.1f, 1)).setDelay(0.05f).setEase(LeanTweenType.easeOutBack);

@@ -39,13 +39,13 @@ public class PermissionPanel : BasePanel
     }
 
 	// Reset panel with animation
-    public void ResetAnimation(Action callback)
+    public override void ResetAnimation(Action callback)
     {
         callback();
     }
 
 	// Play panel animation
-    public void PlayAnimation()
+    public override void PlayAnimation()
     {
     }
 }

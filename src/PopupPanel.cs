@@ -64,7 +64,7 @@ public class PopupPanel : BasePanel
     }
 
 	/* Reset panel with animation */
-    public void ResetAnimation(Action callback)
+    public override void ResetAnimation(Action callback)
     {
         LeanTween.moveY(RatingDialog.GetComponent<RectTransform>(), 700, 0.1f);
         LeanTween.moveY(ReceivedHintDialog.GetComponent<RectTransform>(), 700, 0.1f);
@@ -73,7 +73,7 @@ public class PopupPanel : BasePanel
     }
 
 	/* Play panel animation */
-    public void PlayAnimation()
+    public override void PlayAnimation()
     {
         this.gameObject.SetActive(true);
         this.gameObject.transform.SetAsLastSibling();

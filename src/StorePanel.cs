@@ -35,7 +35,7 @@ public class StorePanel : BasePanel
     public Button BackButton;
 
 	/* Reset panel with animation*/
-    public void ResetAnimation(Action callback)
+    public override void ResetAnimation(Action callback)
     {
         LeanTween.scale(Buy1Button.GetComponent<RectTransform>(), new Vector3(0, 0, 1), 0.1f);
         LeanTween.scale(Buy2Button.GetComponent<RectTransform>(), new Vector3(0, 0, 1), 0.1f);
@@ -49,7 +49,7 @@ public class StorePanel : BasePanel
     }
 
 	/* Play panel animation */
-    public void PlayAnimation()
+    public override void PlayAnimation()
     {
         LeanTween.scale(Buy1Button.GetComponent<RectTransform>(), new Vector3(1, 1, 1), 0.5f).setFrom(new Vector3(1.1f, 1.1f, 1)).setEase(LeanTweenType.easeOutBack);
         LeanTween.scale(Buy2Button.GetComponent<RectTransform>(), new Vector3(1, 1, 1), 0.5f).setFrom(new Vector3(1.1f, 1.1f, 1)).setDelay(0.05f).setEase(LeanTweenType.easeOutBack);
