@@ -107,6 +107,13 @@ public class UserController : MonoBehaviour
 
 				int myNewScore = GameIndex/10 + 1;
 
+				// The scores hold only players who have posted one, so on a first connect the player
+				// is added here.
+				if(myIndex == -1) {
+					FbFriendsList.Add (new FbFriend(AccessToken.CurrentAccessToken.UserId, string.Empty, myNewScore));
+					myIndex = FbFriendsList.Count - 1;
+				}
+
 				if(myNewScore > myOldScore) {
 					// POST SCORE
 					WWWForm form = new WWWForm();
@@ -260,7 +267,7 @@ public class UserController : MonoBehaviour
 						
 						if(change > 0) {
 							PlayerPrefs.SetInt ("InviteCount", count + change);
-							callback(listTo.Length);
+							callback(change);
 						}
 						
 					}
