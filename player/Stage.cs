@@ -59,6 +59,8 @@ public static class Stage
 		Fill(game);
 
 		Engine.Load(_canvas.gameObject, camera);
+		// The panels hide themselves in the first frame.
+		Engine.Frame();
 		Settle();
 	}
 
@@ -89,10 +91,14 @@ public static class Stage
 		}
 	}
 
-	/// <summary>Runs frames until no animation, wait or start is left (at most two minutes of game time).</summary>
-	public static void Settle() {
+	/// <summary>Runs frames until no animation, wait or start is left (at most two minutes of game
+	/// time). A panel that comes and goes meanwhile, such as a short message, is printed as it last stood.</summary>
+	public static void Settle(List<Transform> atStart = null) {
+		atStart = atStart ?? Panels().ToList();
 		for (int i = 0; i < 3600; i++) {
+			Dictionary<Transform, string> before = Panels().Except(atStart).ToDictionary(p => p, p => View(new[] { p }));
 			Engine.Frame();
+			foreach (Transform gone in before.Keys.Except(Panels())) Console.Write(before[gone]);
 			if (!Engine.Busy) break;
 		}
 	}
@@ -123,10 +129,10 @@ public static class Stage
 	}
 
 	/// <summary>The screen as text: each active panel, top-most first, a line for each row it shows.</summary>
-	public static string View() {
+	public static string View(IEnumerable<Transform> panels = null) {
 		var text = new StringBuilder();
 		int tileNumber = 0;
-		foreach (Transform panel in Panels()) {
+		foreach (Transform panel in panels ?? Panels()) {
 			text.AppendLine("== " + panel.gameObject.name.Replace("(Clone)", string.Empty) + " ==");
 			foreach (var row in OnScreen(panel).GroupBy(t => Math.Round(t.position.y))) {
 				text.Append(" ");
@@ -159,19 +165,21 @@ public static class Stage
 
 	/// <summary>Taps the top-most active button of that name.</summary>
 	public static void Tap(string name) {
-		Button button = Panels().SelectMany(OnScreen).Select(t => t.GetComponent<Button>()).FirstOrDefault(b => b != null && b.gameObject.name == name);
+		List<Transform> atStart = Panels().ToList();
+		Button button = atStart.SelectMany(OnScreen).Select(t => t.GetComponent<Button>()).FirstOrDefault(b => b != null && b.gameObject.name == name);
 		if (button == null) {
 			Console.WriteLine("no button " + name + " on the screen");
 		} else if (button.interactable) {
 			button.onClick.Invoke();
 		}
-		Settle();
+		Settle(atStart);
 	}
 
 	/// <summary>Drags the from-th tile on the screen (reading order, from 1) to where the to-th
 	/// stands, in small steps as a finger does.</summary>
 	public static void Drag(int from, int to) {
-		List<Transform> tiles = Panels().SelectMany(OnScreen).Where(t => t.GetComponent<Tile>() != null).ToList();
+		List<Transform> atStart = Panels().ToList();
+		List<Transform> tiles = atStart.SelectMany(OnScreen).Where(t => t.GetComponent<Tile>() != null).ToList();
 		if (from < 1 || to < 1 || from > tiles.Count || to > tiles.Count) {
 			Console.WriteLine("no such tile");
 			return;
@@ -188,6 +196,6 @@ public static class Stage
 			Engine.Frame();
 		}
 		tile.OnEndDrag(new PointerEventData { position = end });
-		Settle();
+		Settle(atStart);
 	}
 }
