@@ -140,7 +140,7 @@ public class GameController : MonoBehaviour
 				_user.LoginToFacebookWrite();
 			}
 		});
-		AddListener(_permissionPanel.CancelButton, () => HidePanel(_permissionPanel, null));
+		AddListener(_permissionPanel.CancelButton, () => HidePanel(_permissionPanel, UpdateDisplay));
 	}
 
 	/// <summary>

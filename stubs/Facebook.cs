@@ -49,7 +49,7 @@ namespace Facebook.Unity
 			public string id = "1", name = "Player";
 			public int? score;
 			public string[] grants = { "public_profile", "user_friends", "publish_actions" };
-			public bool loggedIn;
+			public bool loggedIn = false;
 			public List<Player> friends = new List<Player>();
 		}
 
