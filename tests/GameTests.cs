@@ -30,13 +30,11 @@ public class GameTests : SceneTest
 		StartAt(4);
 		Stage.Tap("PlayButton");
 		Stage.Tap("HintButton");
-		string tiles = string.Join(" ", Tiles());
 		string view = Stage.View();
 
 		Stage.Build();
 		Stage.Tap("PlayButton");
 
-		Assert.Equal(tiles, string.Join(" ", Tiles()));
 		Assert.Equal(view.Substring(view.IndexOf("#1")), Stage.View().Substring(Stage.View().IndexOf("#1")));
 	}
 

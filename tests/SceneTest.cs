@@ -20,6 +20,7 @@ public abstract class SceneTest : IDisposable
 
 	public void Dispose() {
 		File.Delete(PlayerPrefs.FilePath);
+		File.Delete(PlayerPrefs.FilePath + ".facebook");
 	}
 
 	protected static UserController User {
@@ -36,7 +37,7 @@ public abstract class SceneTest : IDisposable
 	}
 
 	protected static void UseFacebookFile(string json) {
-		string path = Path.GetTempFileName();
+		string path = PlayerPrefs.FilePath + ".facebook";
 		File.WriteAllText(path, json);
 		Environment.SetEnvironmentVariable("FACEBOOK_STANDIN", path);
 	}
