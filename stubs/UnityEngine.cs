@@ -68,7 +68,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 		public T GetComponentInChildren<T>() {
 			return GetComponent<T>() ?? transform.children.Select(c => c.gameObject.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
 		}
@@ -343,12 +342,11 @@ namespace UnityEngine
 
 	public class WaitForEndOfFrame {}
 
-	/// <summary>No network here: every request answers at once with an error and no text.</summary>
+	/// <summary>No network here: every request answers at once with no text.</summary>
 	public class WWW
 	{
 		public WWW(string url) {}
 		public string text { get { return null; } }
-		public string error { get { return "no network here"; } }
 		public Texture2D texture { get { return new Texture2D(8, 8); } }
 	}
 
