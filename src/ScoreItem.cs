@@ -54,6 +54,7 @@ public class ScoreItem : MonoBehaviour
         {
             Debug.Log(ex.Message);
         }
+        www.Dispose();
     }
 
     // Load actual image
@@ -69,5 +70,6 @@ public class ScoreItem : MonoBehaviour
         {
             Debug.Log(ex.Message);
         }
+        www.Dispose();
     }
 }

@@ -16,7 +16,7 @@ public class UserController : MonoBehaviour
 {
 	public int GameIndex;
 	public int GameHint;
-	public List<FbFriend> FbFriendsList;
+	public List<FbFriend> FbFriendsList = new List<FbFriend>();
 	public List<FbFriend> LastFbFriendList;
 
 	private string _fbAppId = "YOUR_FACEBOOK_APP_ID";
@@ -143,6 +143,10 @@ public class UserController : MonoBehaviour
 		if(FB.IsLoggedIn) {
 			LastFbFriendList = FbFriendsList.ToList();
 			int myIndex = FbFriendsList.FindIndex(e => e.uid == AccessToken.CurrentAccessToken.UserId);
+			if(myIndex == -1) {
+				FbFriendsList.Add (new FbFriend(AccessToken.CurrentAccessToken.UserId, string.Empty, 0));
+				myIndex = FbFriendsList.Count - 1;
+			}
 			string myName = FbFriendsList[myIndex].name;
 			FbFriendsList.Remove(FbFriendsList[myIndex]);
 			FbFriendsList.Add(new FbFriend(AccessToken.CurrentAccessToken.UserId, myName, GameIndex/10 + 1));
@@ -194,6 +198,10 @@ public class UserController : MonoBehaviour
 				} else {
 					GetAllScoresFromFacebook();
 					ShowPermissionPanel("none");
+					if(_callbackAfterLogin != null) {
+						_callbackAfterLogin();
+						_callbackAfterLogin = null;
+					}
 				}
 			} else {
                _callbackAfterLogin = null;
@@ -394,12 +402,13 @@ public class UserController : MonoBehaviour
 			tex.Apply();
 			
 			byte[] screenshot = tex.EncodeToPNG();
+			Destroy(tex);
 			
 			WWWForm wwwForm = new WWWForm();
 			wwwForm.AddBinaryData("image", screenshot, "Screenshot.png");
 			
 			FB.API("me/photos", HttpMethod.POST, delegate(IGraphResult result) {
-				QuickMsgPanel.Instance.Show("A screenshot of the game posted on your wall.");
+				QuickMsgPanel.Instance.Show(result.Error == null ? "A screenshot of the game posted on your wall." : "The screenshot could not be posted.");
 				GameController.Instance.GamePlayPanel.AskButton.interactable = true;
 				GameController.Instance.GamePlayPanel.AskButton.GetComponentInChildren<Text>().text = "ASK FRIENDS";
 			}, wwwForm);

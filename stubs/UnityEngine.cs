@@ -37,6 +37,9 @@ namespace UnityEngine
 			Engine.Enter(copy);
 			return copy as T;
 		}
+
+		/// <summary>Only textures are destroyed here, and they hold nothing to free.</summary>
+		public static void Destroy(Object obj) {}
 	}
 
 	public class GameObject : Object
@@ -343,9 +346,10 @@ namespace UnityEngine
 	public class WaitForEndOfFrame {}
 
 	/// <summary>No network here: every request answers at once with no text.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public WWW(string url) {}
+		public void Dispose() {}
 		public string text { get { return null; } }
 		public Texture2D texture { get { return new Texture2D(8, 8); } }
 	}

@@ -47,6 +47,18 @@ public class FacebookTests : SceneTest
 	}
 
 	[Fact]
+	public void ALevelUpAfterThePermissionPanelIsCancelledListsThePlayer() {
+		UseFacebookFile(Friends + "}");
+		StartAt(9);
+		Stage.Tap("ConnectFbButton");
+		Stage.Tap("CancelButton");
+		Stage.Tap("PlayButton");
+		SolveWord();
+
+		Assert.Contains("Name: ME", Stage.View());
+	}
+
+	[Fact]
 	public void InvitesEarnHintsUpToThirtyInAll() {
 		UseFacebookFile(Friends + ", \"loggedIn\": true}");
 		StartAt(0);
