@@ -38,7 +38,7 @@ public class BasePanel : MonoBehaviour
 	/// </summary>
 	public static GameObject InstantiatePanel(Canvas DefaultCanvas, GameObject type) {
 
-		GameObject obj = Instantiate(type) as GameObject;
+		GameObject obj = Instantiate(type);
 
 		obj.transform.SetParent(DefaultCanvas.transform);
 

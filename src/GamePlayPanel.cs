@@ -49,7 +49,7 @@ public class GamePlayPanel : BasePanel
 
 		// Ten pooled tiles. Each shuffle digit is one character, so slots run 0 to 9.
 		for(int i=0; i<10; i++) {
-			GameObject obj = Instantiate(TileType) as GameObject;
+			GameObject obj = Instantiate(TileType);
 			obj.transform.SetParent(gameObject.transform);
 			obj.SetActive(false);
 			var drag = obj.GetComponent<Tile>();

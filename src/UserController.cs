@@ -97,7 +97,7 @@ public class UserController : MonoBehaviour
 				int myIndex = -1;
 
 				for(int i = 0; i < ja.Count; i++) {
-					FbFriendsList.Add (new FbFriend((string) ja[i]["user"]["id"], (string) ja[i]["user"]["name"], ja[i]["score"].AsInt));
+					FbFriendsList.Add (new FbFriend(ja[i]["user"]["id"], ja[i]["user"]["name"], ja[i]["score"].AsInt));
 
 					if((string) ja[i]["user"]["id"] == AccessToken.CurrentAccessToken.UserId) {
 						myIndex = i;
