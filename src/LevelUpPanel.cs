@@ -29,7 +29,7 @@ public class LevelUpPanel : BasePanel
 
 	// Current FB button type
     public enum FbButtonType { CONNECT, INVITE, SHARE, INFORM }
-    public int fbCurrentType = 0;   // 0: connect, 1: invite, 2: share, 3: inform
+    public int fbCurrentType = (int)FbButtonType.CONNECT;   // 0: connect, 1: invite, 2: share, 3: inform
 
     // Reset panel with animation
     public override void ResetAnimation(Action callback)
@@ -63,7 +63,7 @@ public class LevelUpPanel : BasePanel
 
     	// Hide high score
         InfoText.SetActive(true);
-    	fbCurrentType = 0;
+    	fbCurrentType = (int)FbButtonType.CONNECT;
     }
 
 	// Update high score
