@@ -99,19 +99,19 @@ public class LevelUpPanel : BasePanel
 	        	for (int i = 0, imax = HighScoreContainer.transform.childCount; i < imax; i++)
 	            {
 	            	ScoreItem itemScript = HighScoreContainer.transform.GetChild(i).GetComponent<ScoreItem>();
-	            	int childScore = list.FindIndex(x => x.uid == itemScript.uid);
-	                if (childScore != i)
+	            	int listIndex = list.FindIndex(x => x.uid == itemScript.uid);
+	                if (listIndex != i)
 	                {
 	                	// Replace source item
-	                	itemScript.LevelText.text = list[childScore].score + string.Empty;
+	                	itemScript.LevelText.text = list[listIndex].score + string.Empty;
 
 	                	// Setup skipped friend
 	                	potential = list[i].name;
 	                	skippedFriendId = list[i].uid;
 
 	                	// Replace
-	                	LeanTween.moveY(HighScoreContainer.transform.GetChild(i).GetComponent<RectTransform>(), nextPosY - childScore * 80, 0.5f);
-	                	LeanTween.moveY(HighScoreContainer.transform.GetChild(childScore).GetComponent<RectTransform>(), nextPosY - i * 80, 0.5f);
+	                	LeanTween.moveY(HighScoreContainer.transform.GetChild(i).GetComponent<RectTransform>(), nextPosY - listIndex * 80, 0.5f);
+	                	LeanTween.moveY(HighScoreContainer.transform.GetChild(listIndex).GetComponent<RectTransform>(), nextPosY - i * 80, 0.5f);
 	                }
 	            }
         	}
