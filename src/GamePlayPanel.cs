@@ -52,13 +52,13 @@ public class GamePlayPanel : BasePanel
 			GameObject obj = Instantiate(TileType);
 			obj.transform.SetParent(gameObject.transform);
 			obj.SetActive(false);
-			var drag = obj.GetComponent<Tile>();
-			drag.OnBeginDragEvent += TileOnDragBegin;
-			drag.OnDragEvent += TileOnDrag;
-			drag.OnEndDragEvent += TileOnEndDrag;
-			drag.Rect.localPosition = new Vector2(0f, 0f);
-			drag.Rect.localScale = new Vector3(1f,1f,1f);
-			_tilePool.Add (drag);
+			var tile = obj.GetComponent<Tile>();
+			tile.OnBeginDragEvent += TileOnDragBegin;
+			tile.OnDragEvent += TileOnDrag;
+			tile.OnEndDragEvent += TileOnEndDrag;
+			tile.Rect.localPosition = new Vector2(0f, 0f);
+			tile.Rect.localScale = new Vector3(1f,1f,1f);
+			_tilePool.Add (tile);
 		}
 
 		base.Start();
@@ -91,25 +91,25 @@ public class GamePlayPanel : BasePanel
 		LeanTween.moveY (AskButton.GetComponent<RectTransform>(), 10f, .5f).setDelay (.1f).setEase (LeanTweenType.easeOutBack);
 	}
 
-	public void InstantiateTiles(int gi, string shuffle, string oword, string placed) {
+	public void InstantiateTiles(int gameIndex, string shuffle, string word, string placed) {
 		// If the same puzzle is shown again, the existing tiles are kept and only the buttons
 		// animate back in.
-		if (_gameIndex != gi) {
-			_gameIndex = gi;
+		if (_gameIndex != gameIndex) {
+			_gameIndex = gameIndex;
 
-			_originalStr = oword;
+			_originalStr = word;
 
 			_tileList = new List<Tile>();
 
 			// Centers the row. For 5 letters: -(4*80)/2 = -160, so slots sit at -160, -80, 0, 80
 			// and 160.
-			_startingPositionX = -(((oword.Length - 1) * 80) / 2);
+			_startingPositionX = -(((word.Length - 1) * 80) / 2);
 
-			for (int i = 0; i < oword.Length; i++) {
+			for (int i = 0; i < word.Length; i++) {
 
 				Tile tile = GetTileFromPool();
 
-				tile.Assign (oword [i] + string.Empty, int.Parse (shuffle [i] + string.Empty), i);
+				tile.Assign (word [i] + string.Empty, int.Parse (shuffle [i] + string.Empty), i);
 
 				// placed holds one '0' or '1' per letter. An empty string means no tile is locked.
 				if(placed != string.Empty) {
@@ -124,7 +124,7 @@ public class GamePlayPanel : BasePanel
 				// Each tile's shuffle digit sets its starting slot. Tiles are staggered by
 				// (slot+1)/100 seconds, and when the last one finishes the buttons animate in.
 				LeanTween.moveX (tile.Rect, _startingPositionX + (80 * int.Parse (shuffle [i] + string.Empty)), .4f).setDelay (0f + (int.Parse (shuffle [i] + string.Empty) + 1) / 100f).setEase (LeanTweenType.easeOutBack).setOnCompleteParam (i).setOnComplete ((object o) => {
-					if ((int)o == (oword.Length - 1)) {
+					if ((int)o == (word.Length - 1)) {
 						PlayAnimation();
 					}
 				});
