@@ -73,7 +73,7 @@ public class LevelUpPanel : BasePanel
     	InfoText.SetActive(false);
         if (list != null && list.Count > 0)
         {
-        	string potential = string.Empty;
+        	string skippedFriendName = string.Empty;
             int nextPosY = -45;
 
         	// Init high score
@@ -106,7 +106,7 @@ public class LevelUpPanel : BasePanel
 	                	itemScript.LevelText.text = list[listIndex].score + string.Empty;
 
 	                	// Setup skipped friend
-	                	potential = list[i].name;
+	                	skippedFriendName = list[i].name;
 	                	skippedFriendId = list[i].uid;
 
 	                	// Replace
@@ -121,7 +121,7 @@ public class LevelUpPanel : BasePanel
             {
                 fbCurrentType = (int)FbButtonType.INVITE;
             }
-            else if (potential != string.Empty)
+            else if (skippedFriendName != string.Empty)
             {
             	fbCurrentType = (int)FbButtonType.INFORM;
             }
@@ -141,11 +141,11 @@ public class LevelUpPanel : BasePanel
                     FBButton.GetComponentInChildren<Text>().text = "<size=18><color=#ffa800ff>EARN UP TO 30 FREE HINTS!</color></size>\n<size=28><color=#ffffffff>INVITE MORE FRIENDS</color></size>";
                     break;
                 case (int)FbButtonType.INFORM:
-                	string nameOnly = potential;
-                	int indexOfSpace = potential.IndexOf(" ");
+                	string nameOnly = skippedFriendName;
+                	int indexOfSpace = skippedFriendName.IndexOf(" ");
                     if (indexOfSpace != -1)
 					{
-    					nameOnly = potential.Substring(0, indexOfSpace);
+    					nameOnly = skippedFriendName.Substring(0, indexOfSpace);
 					}
                 	FBButton.GetComponentInChildren<Text>().text = "<size=18><color=#ffa800ff>YOU HAVE JUST BEAT " + nameOnly +"</color></size>\n<size=28><color=#ffffffff>INFORM " + nameOnly +"</color></size>";
                     break;
